@@ -310,8 +310,7 @@ namespace FreeSMS.Forms
             // 
             // GadgetContainer
             // 
-            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
-            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
             this.Controls.Add(this.pictureBoxLogo);
             this.Controls.Add(this.comboBoxOperator);
             this.Controls.Add(this.labelSite);
