@@ -40,6 +40,7 @@ namespace FreeSMS.Tests
             Assert.IsType<Icon>(new ComponentResourceManager(typeof(FormMain)).GetObject("$this.Icon"));
             Assert.Equal(16, m_form.Icon.Width);
             // With the proxy at a closed port the picture can't be had.
+            Assert.Null(Find<PictureBox>("pictureBoxCode").Image);
             Assert.Equal(BaseOperator.MESSAGE_CONNECTION_ERROR, Find<Label>("labelResult").Text);
 
             m_form.Close();
