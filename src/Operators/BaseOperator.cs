@@ -56,13 +56,16 @@ namespace FreeSMS.Operators
         {
             throw new NotSupportedException();
         }
+        /// <summary>
+        /// Throws unless a subclass overrides it: only an operator's own form can take the send.
+        /// </summary>
         public virtual string SendSMS(string telephone, string message, string code, SMSEncoding encoding)
         {
             string parsedCode = string.Empty;
             if (IsParsingSupported)
                 ParseBitmap(GetCodeBitmap());
 
-            return SendSMS(telephone, message, code, encoding);
+            throw new NotSupportedException();
         }
 
         /// <summary>
