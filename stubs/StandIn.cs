@@ -9,6 +9,7 @@ using System.IO;
 using System.Net;
 using System.Text;
 using System.Threading;
+using System.Web;
 
 namespace FreeSMS.Stubs
 {
@@ -111,7 +112,7 @@ namespace FreeSMS.Stubs
             {
                 int pos = pair.IndexOf('=');
                 if (pos > 0)
-                    fields[pair.Substring(0, pos)] = pair.Substring(pos + 1);
+                    fields[pair.Substring(0, pos)] = HttpUtility.UrlDecode(pair.Substring(pos + 1), DEF_ENCODING);
             }
             return fields;
         }

@@ -34,9 +34,9 @@ namespace FreeSMS.Tests
             BaseOperator _operator = Core.Operators.Find(o => o.GetType() == type);
             Assert.NotNull(_operator.GetCodeBitmap());
 
-            Assert.Equal(BaseOperator.MESSAGE_CODE_ERROR, _operator.SendSMS(_operator.Code + "1234567", "Привіт", "0", SMSEncoding.Cyrillic));
-            Assert.Equal(BaseOperator.MESSAGE_GOOD_SENDED, _operator.SendSMS(_operator.Code + "1234567", "Привіт", s_standIn.LastCode, SMSEncoding.Cyrillic));
-            Assert.Contains(accepted + "Привіт", s_standIn.Accepted);
+            Assert.Equal(BaseOperator.MESSAGE_CODE_ERROR, _operator.SendSMS(_operator.Code + "1234567", "Привіт, 1+1=2 & 5%", "0", SMSEncoding.Cyrillic));
+            Assert.Equal(BaseOperator.MESSAGE_GOOD_SENDED, _operator.SendSMS(_operator.Code + "1234567", "Привіт, 1+1=2 & 5%", s_standIn.LastCode, SMSEncoding.Cyrillic));
+            Assert.Contains(accepted + "Привіт, 1+1=2 & 5%", s_standIn.Accepted);
         }
         [Fact]
         public void MessagesPastTheLimitAreRefused()

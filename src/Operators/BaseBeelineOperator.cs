@@ -4,6 +4,7 @@ using System.Net;
 using System.IO;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.Web;
 
 namespace FreeSMS.Operators
 {
@@ -129,7 +130,7 @@ namespace FreeSMS.Operators
 
             // lang carries the chosen alphabet, while dlina and lg are sent with the same values
             // for every message.
-            string reqText = "op=send_sms&dlina=112&lg=latukr&num_pref=" + networkPrefix + "&phone_num=" + telephone + "&text_message=" + message + "&lang=" + lang + "&message_limit=" + messageLimit + "&keystring=" + code;
+            string reqText = "op=send_sms&dlina=112&lg=latukr&num_pref=" + networkPrefix + "&phone_num=" + telephone + "&text_message=" + HttpUtility.UrlEncode(message, DEF_ENCODING) + "&lang=" + lang + "&message_limit=" + messageLimit + "&keystring=" + code;
 
             byte[] bytes = DEF_ENCODING.GetBytes(reqText);
             stream.Write(bytes, 0, bytes.Length);

@@ -4,6 +4,7 @@ using System.Net;
 using System.IO;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.Web;
 
 namespace FreeSMS.Operators
 {
@@ -115,7 +116,7 @@ namespace FreeSMS.Operators
             Stream stream = httpWebRequest.GetRequestStream();
 
             // Posts to SEND_ADDRESS. The script field names the page the picture came from.
-            string reqText = "script=/ukr/sendsms.php&sms_tag_id=3&network1=" + networkPrefix + "&phone1=" + telephone + "&message=" + message + "&lang=" + lang + "&translit=1&captcha=" + code;
+            string reqText = "script=/ukr/sendsms.php&sms_tag_id=3&network1=" + networkPrefix + "&phone1=" + telephone + "&message=" + HttpUtility.UrlEncode(message, DEF_ENCODING) + "&lang=" + lang + "&translit=1&captcha=" + code;
 
             byte[] bytes = DEF_ENCODING.GetBytes(reqText);
             stream.Write(bytes, 0, bytes.Length);

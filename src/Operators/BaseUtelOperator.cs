@@ -4,6 +4,7 @@ using System.Net;
 using System.IO;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.Web;
 
 namespace FreeSMS.Operators
 {
@@ -112,7 +113,7 @@ namespace FreeSMS.Operators
                 httpWebRequest.Proxy = GetWebProxy();
             Stream stream = httpWebRequest.GetRequestStream();
 
-            string reqText = "network1=" + networkPrefix + "&phone1=" + telephone + "&message=" + message + "&lang=" + lang + "&keystring=" + code;
+            string reqText = "network1=" + networkPrefix + "&phone1=" + telephone + "&message=" + HttpUtility.UrlEncode(message, DEF_ENCODING) + "&lang=" + lang + "&keystring=" + code;
 
             byte[] bytes = DEF_ENCODING.GetBytes(reqText);
             stream.Write(bytes, 0, bytes.Length);
