@@ -77,8 +77,8 @@ namespace FreeSMS.Operators
                 if (NeedUseProxy())
                     httpWebRequest.Proxy = GetWebProxy();
                 
-                HttpWebResponse response = (HttpWebResponse)httpWebRequest.GetResponse();
-                return new StreamReader(response.GetResponseStream(), DEF_ENCODING).ReadToEnd();
+                using (HttpWebResponse response = (HttpWebResponse)httpWebRequest.GetResponse())
+                    return new StreamReader(response.GetResponseStream(), DEF_ENCODING).ReadToEnd();
             }
             catch
             {
@@ -92,8 +92,10 @@ namespace FreeSMS.Operators
             httpWebRequest.CookieContainer = cookieContainer;
             if (NeedUseProxy())
                 httpWebRequest.Proxy = GetWebProxy();
-            HttpWebResponse response = (HttpWebResponse)httpWebRequest.GetResponse();
-            return new Bitmap(response.GetResponseStream());
+            // The picture is copied, as a Bitmap needs its stream open for as long as it lives.
+            using (HttpWebResponse response = (HttpWebResponse)httpWebRequest.GetResponse())
+            using (Bitmap bitmap = new Bitmap(response.GetResponseStream()))
+                return new Bitmap(bitmap);
         }
         public override string SendSMS(string telephone, string message, string code, SMSEncoding encoding)
         {
@@ -136,8 +138,9 @@ namespace FreeSMS.Operators
             stream.Write(bytes, 0, bytes.Length);
             stream.Close();
 
-            HttpWebResponse response = (HttpWebResponse)httpWebRequest.GetResponse();
-            string html = new StreamReader(response.GetResponseStream(), DEF_ENCODING).ReadToEnd();
+            string html;
+            using (HttpWebResponse response = (HttpWebResponse)httpWebRequest.GetResponse())
+                html = new StreamReader(response.GetResponseStream(), DEF_ENCODING).ReadToEnd();
 
             // Markers are checked in this order and the first match wins. A page with none of them
             // is reported as MESSAGE_ERROR.
