@@ -96,12 +96,9 @@ namespace FreeSMS.Operators
             // For example, "+380911234567" becomes "380911234567".
             string number = telephone.Substring(1, telephone.Length - 1);
             string lang = (encoding == SMSEncoding.Latin) ? "lat" : "cyr";
-            return SendSMSToMTC(number, message, lang, code, encoding);
+            return SendSMSToUtel(number, message, lang, code, encoding);
         }
-        /// <summary>
-        /// Despite the name, this posts to the Utel form.
-        /// </summary>
-        public string SendSMSToMTC(string telephoneNumber, string message, string lang, string code, SMSEncoding encoding)
+        public string SendSMSToUtel(string telephoneNumber, string message, string lang, string code, SMSEncoding encoding)
         {
             // Needs 12 characters. "380911234567" gives network "091" and number "1234567".
             string networkPrefix = telephoneNumber.Substring(2, 3);
