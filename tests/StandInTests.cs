@@ -46,7 +46,7 @@ namespace FreeSMS.Tests
             for (int i = 0; i < StandIn.MESSAGE_LIMIT; i++)
                 Assert.Equal(BaseOperator.MESSAGE_GOOD_SENDED, _operator.SendSMS("+380987654321", "Hello", s_standIn.LastCode, SMSEncoding.Latin));
 
-            Assert.Equal(BaseOperator.MESSAGE_LINIT_ERROR, _operator.SendSMS("+380987654321", "Hello", s_standIn.LastCode, SMSEncoding.Latin));
+            Assert.Equal(BaseOperator.MESSAGE_LIMIT_ERROR, _operator.SendSMS("+380987654321", "Hello", s_standIn.LastCode, SMSEncoding.Latin));
         }
         [Fact]
         public void PanelSendsThroughTheChosenOperator()

@@ -147,7 +147,7 @@ namespace FreeSMS.Operators
             if (html.IndexOf("Невірний код!") != -1)
                 return MESSAGE_CODE_ERROR;
             else if (html.IndexOf("Перевищено ліміт повідомлень!") != -1)
-                return MESSAGE_LINIT_ERROR;
+                return MESSAGE_LIMIT_ERROR;
             else if (html.IndexOf("Повідомлення відправлено на номер") != -1)
                 return MESSAGE_GOOD_SENDED;
             else

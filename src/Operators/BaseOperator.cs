@@ -12,7 +12,7 @@ namespace FreeSMS.Operators
     public abstract class BaseOperator
     {
         public static readonly string MESSAGE_GOOD_SENDED = "Повідомлення успішно відіслано!";
-        public static readonly string MESSAGE_LINIT_ERROR = "Ліміт повідомлень перевищено!";
+        public static readonly string MESSAGE_LIMIT_ERROR = "Ліміт повідомлень перевищено!";
         public static readonly string MESSAGE_CODE_ERROR = "Неправильний код!";
         public static readonly string MESSAGE_CONNECTION_ERROR = "Неможливо з'єднатись із сервером";
         public static readonly string MESSAGE_ERROR = "От лихо. Якась бага!";

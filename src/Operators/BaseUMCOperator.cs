@@ -133,7 +133,7 @@ namespace FreeSMS.Operators
             if (html.IndexOf("ПОМИЛКА!") != -1)
                 return MESSAGE_CODE_ERROR;
             else if (html.IndexOf("Перевищено ліміт повідомлень!") != -1)
-                return MESSAGE_LINIT_ERROR;
+                return MESSAGE_LIMIT_ERROR;
             else if (html.IndexOf("Ваше SMS-повідомлення відіслано.") != -1)
                 return MESSAGE_GOOD_SENDED;
             else

@@ -127,7 +127,7 @@ namespace FreeSMS.Operators
             if (html.IndexOf("Помилка! Введiть зазначене на малюнку число правильно!") != -1)
                 return MESSAGE_CODE_ERROR;
             else if (html.IndexOf("Перевищено лiмiт !") != -1)
-                return MESSAGE_LINIT_ERROR;
+                return MESSAGE_LIMIT_ERROR;
             else if (html.IndexOf("повiдомлення було прийнято до черги вiдправки та йому було присвоєно iндивiдуальний номер") != -1)
                 return MESSAGE_GOOD_SENDED;
             else
