@@ -61,7 +61,6 @@ namespace FreeSMS.Operators
         /// </summary>
         public virtual string SendSMS(string telephone, string message, string code, SMSEncoding encoding)
         {
-            string parsedCode = string.Empty;
             if (IsParsingSupported)
                 ParseBitmap(GetCodeBitmap());
 
