@@ -88,7 +88,7 @@ namespace FreeSMS.Operators
         }
         private Bitmap LoadCodeBitmap(string link)
         {
-            HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create("http://77.247.216.53/cap.php");
+            HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(DEF_ADDRESS + "/cap.php");
             httpWebRequest.CookieContainer = cookieContainer;
             if (NeedUseProxy())
                 httpWebRequest.Proxy = GetWebProxy();
@@ -113,10 +113,10 @@ namespace FreeSMS.Operators
         public string SendSMSToBeeline(string telephoneNumber, string message, string lang, string code, SMSEncoding encoding)
         {
             string latEncoding = (encoding == SMSEncoding.Cyrillic) ? "off" : "on";
-            // Remaining room sent to the form is 112 for Latin or 22 for Cyrillic, minus the
+            // Remaining room sent to the form is MaxCharsLat (112) or MaxCharsCyr (22), minus the
             // message length. A 12-character Latin message gives "100"; a longer message gives a
             // negative number.
-            string messageLimit = (latEncoding == "on") ? (112 - message.Length).ToString() : (22 - message.Length).ToString();
+            string messageLimit = (latEncoding == "on") ? (MaxCharsLat - message.Length).ToString() : (MaxCharsCyr - message.Length).ToString();
             // Needs at least 12 characters. For "380681234567" the prefix is "068" and the number
             // is "1234567".
             string networkPrefix = telephoneNumber.Substring(2, 3);
@@ -168,7 +168,7 @@ namespace FreeSMS.Operators
             }
         }
         /// <summary>
-        /// These match the 22 and 112 used for message_limit above; change them together.
+        /// message_limit above is counted down from these.
         /// </summary>
         public override int MaxCharsCyr
         {
